@@ -186,7 +186,7 @@ public class Player : Animal {
 		if ( mapMark != null && MapController.Instance != null ) {
 			if ( MapLegendController.Instance != null && MapLegendController.Instance.HasType( LegendPointType.Player ) ) {
 				Destroy( mapMark );
-				MapLegendController.Instance.CreateMapMark( LegendPointType.Player, transform, (MapController.Instance.cameraHeight - 1) );
+				mapMark = MapLegendController.Instance.CreateMapMark( LegendPointType.Player, transform, (MapController.Instance.cameraHeight - 1) );
 				mapMarkTransform = mapMark.transform;
 			} else {
 				mapMarkTransform.position = transform.position.XZ( MapController.Instance.cameraHeight );
