@@ -5,16 +5,16 @@ using UnityStandardAssets.CrossPlatformInput;
 using static System.Console;
 using static UnityEngine.Object;
 
-// Plays Unity's part: the input, the buttons and the player's walk through the game and back to the menu.
+// Plays Unity's part: the input, the buttons and the frames.
 Scenes.Register();
 SceneManager.LoadScene(0);
 CrossPlatformInputManager.SetAxis("Horizontal", 0.6f);
 Engine.Frame(50);
 foreach (ShopItem item in FindObjectOfType<Canvas>().GetComponentsInChildren<ShopItem>()) {
-	WriteLine($"Mannequin: {item.skinImage.texture}, turned {item.mannequin.transform.eulerAngles.y}, moveForward {item.mannequin.GetComponentInChildren<Animator>().GetFloat("moveForward")}");
+	WriteLine($"Mannequin: {item.skinImage.texture}, turned {item.mannequin.transform.eulerAngles.y}");
 }
 Player player = Player.Instance;
-WriteLine($"Menu: item checker on {player.GetComponent<ItemCheckAbility>().enabled}, customize on {player.GetComponent<CustomizeAbillity>().enabled}; Joystick {player.Joystick}");
+WriteLine($"Menu: item checker on {player.GetComponent<ItemCheckAbility>().enabled}; Joystick {player.Joystick}");
 SettingsManager settings = FindObjectOfType<SettingsManager>();
 settings.soundSlider.value = 0.4f;
 settings.ToggleMusic();
@@ -26,15 +26,14 @@ Transform door = FindObjectOfType<SimpleDoor>().transform;
 for (float z = 0; z <= 16; z += 0.25f) {
 	player.transform.position = new(0, 0, z);
 	Engine.Frame();
-	if (z == 5) WriteLine($"Door at the player: {door.localEulerAngles.y}");
+	if (z == 5) WriteLine($"Door open: {door.localEulerAngles.y}");
 	if (z == 10) WriteLine($"Touched {player.GetComponentInChildren<PlayerTriggerCollider>().collidedObjects[0].name}; checked {player.GetComponent<ItemCheckAbility>().items[0].name}");
 }
 Engine.Frame(60);
-SmoothFollow follow = FindObjectOfType<SmoothFollow>();
-WriteLine($"Door after: {door.localEulerAngles.y}");
+WriteLine($"Door shut: {door.localEulerAngles.y}");
 WriteLine($"Marks: player {player.mapMarkTransform.position}, home {MapLegendController.Instance.transform.GetChild(1).position}");
 WriteLine($"Records: {UIController.Instance.metersText.text} m");
-WriteLine($"Camera {Vector3.Distance(follow.transform.position, follow.target.position)} from its target");
+WriteLine($"Camera at {FindObjectOfType<SmoothFollow>().transform.position}");
 
 FindObjectOfType<SceneSwaper>().NextScene();
 settings = FindObjectOfType<SettingsManager>();

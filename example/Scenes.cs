@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
-// The build's scenes, made in code with the inspector values the scenes would hold; art is left blank.
+// The build's scenes, made in code with their inspector values; art is left blank.
 public static class Scenes {
 	public static void Register() {
 		LayerMask.layers = new() { "Default", "Shop" };

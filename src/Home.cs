@@ -13,7 +13,7 @@ public class Home : MonoBehaviour
         {
             MapLegendController.Instance.CreateMapMark(LegendPointType.Home, transform, MapController.Instance.cameraHeight - 5f);
         }
-        else
+        else if (MapController.Instance != null)
         {
             GameObject prefab = GamePrefabs.Instance.mapMark;
             GameObject go = Instantiate(prefab, transform.position.XZ(MapController.Instance.cameraHeight), prefab.transform.rotation);

@@ -53,9 +53,10 @@ public class SmoothFollow : MonoBehaviour
             newPosition = Vector3.Lerp(transform.position, newPosition, Time.deltaTime * positionDamping);
 
             transform.position = newPosition;
-            float luggage = (transform.position - wallClipStartPos.position).magnitude / (wallClipStartPos.position - target.position).magnitude;
+            float distance = wallClipStartPos ? (wallClipStartPos.position - target.position).magnitude : 0f;
+            float luggage = distance > 0f ? (transform.position - wallClipStartPos.position).magnitude / distance : 1f;
 
-            Quaternion newRot = Quaternion.Lerp(wallClipStartPos.rotation, target.rotation, luggage);
+            Quaternion newRot = Quaternion.Lerp(wallClipStartPos ? wallClipStartPos.rotation : target.rotation, target.rotation, luggage);
             transform.rotation = Quaternion.Lerp(transform.rotation, newRot, Time.deltaTime * rotationDamping);
         }
         else

@@ -1,4 +1,4 @@
-// Stand-in for the UnityEngine services, components, vectors, rotations and curves that the scripts call.
+// Stand-in for the UnityEngine services, components and values that the scripts call.
 using System;
 using System.Collections.Generic;
 using N = System.Numerics;
@@ -116,7 +116,7 @@ public record struct Vector3(float x, float y, float z) {
 	public static Vector3 operator *(Vector3 v, float f) => V(v.n * f);
 	public static Vector3 operator *(float f, Vector3 v) => v * f;
 	public static Vector3 operator *(Quaternion q, Vector3 v) => V(N.Vector3.Transform(v.n, q.q));
-	public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
+	public override string ToString() => $"({x}, {y}, {z})";
 }
 
 public record struct Quaternion(N.Quaternion q) {
@@ -148,14 +148,13 @@ public record struct Color(float r, float g, float b, float a) {
 }
 
 public class AnimationCurve {
-	Vector2[] keys = { };
+	Vector2[] keys;
 
 	public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd) {
 		return new AnimationCurve { keys = new Vector2[] { new(timeStart, valueStart), new(timeEnd, valueEnd) } };
 	}
 
 	public float Evaluate(float time) {
-		if (keys.Length == 0) return 0;
 		Vector2 a = keys[0], b = keys[1];
 		return a.y + (b.y - a.y) * Math.Clamp((time - a.x) / (b.x - a.x), 0, 1);
 	}

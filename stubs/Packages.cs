@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.UI (with the UnityEvent a Slider raises), UnityEngine.SceneManagement and Standard Assets' CrossPlatformInput.
+// Stand-in for UnityEngine.UI, UnityEngine.SceneManagement and Standard Assets' CrossPlatformInput.
 using System;
 using System.Collections.Generic;
 

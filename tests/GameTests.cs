@@ -128,6 +128,11 @@ public class GameTests {
 		follow.useDamping = false;
 		Engine.Frame();
 		Assert.Equal(follow.target.position, follow.transform.position);
+		(follow.useWallClip, follow.useDamping, follow.wallClipStartPos) = (false, true, follow.target);
+		Engine.Frame();
+		follow.wallClipStartPos = null;
+		Engine.Frame();
+		Assert.Equal(0, follow.transform.eulerAngles.y, 2);
 		follow.target = null;
 		Engine.Frame();
 		Assert.Contains("There is no target!", log.ToString());
