@@ -54,9 +54,9 @@ public class SmoothFollow : MonoBehaviour
 
             transform.position = newPosition;
             float distance = wallClipStartPos ? (wallClipStartPos.position - target.position).magnitude : 0f;
-            float luggage = distance > 0f ? (transform.position - wallClipStartPos.position).magnitude / distance : 1f;
+            float progress = distance > 0f ? (transform.position - wallClipStartPos.position).magnitude / distance : 1f;
 
-            Quaternion newRot = Quaternion.Lerp(wallClipStartPos ? wallClipStartPos.rotation : target.rotation, target.rotation, luggage);
+            Quaternion newRot = Quaternion.Lerp(wallClipStartPos ? wallClipStartPos.rotation : target.rotation, target.rotation, progress);
             transform.rotation = Quaternion.Lerp(transform.rotation, newRot, Time.deltaTime * rotationDamping);
         }
         else
