@@ -34,11 +34,11 @@ public class SimpleDoor : MonoBehaviour
 
     void UpdateState()
     {
-        bool newActive = active;
+        bool wasActive = active;
 
         active = innerObjects.Count > 0;
 
-        if (newActive != active)
+        if (wasActive != active)
         {
             if (coroutine != null)
             {
