@@ -13,7 +13,7 @@ public class SettingsManager : MonoBehaviour
         {
             if (instance == null)
             {
-                instance = FindObjectOfType<SettingsManager>() as SettingsManager;
+                instance = FindObjectOfType<SettingsManager>();
 
                 if (instance == null)
                 {
